@@ -1,0 +1,35 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Hover feedback: enlarges to 1.2 times while the pointer is over the object and returns to normal
+/// size on exit.
+/// </summary>
+public class CuteButton : MonoBehaviour,IPointerEnterHandler,IPointerExitHandler
+{
+    IPointerEnterHandler _pointerEnterHandlerImplementation;
+    IPointerExitHandler _pointerExitHandlerImplementation;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    public void OnPointerEnter(PointerEventData eventData)
+    {
+        // Sets the scale directly, so any scale set elsewhere is lost on exit.
+        transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
+    }
+
+    public void OnPointerExit(PointerEventData eventData)
+    {
+        transform.localScale = Vector3.one;
+    }
+}
