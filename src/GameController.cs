@@ -247,30 +247,7 @@ public class GameController : MonoBehaviour
                     bestScore = score;
                     PlayerPrefs.SetInt("BestScore",bestScore);
                 }
-                
-                // Score achievements are only checked under skin 2; the other skin branches update
-                // only the score and best score.
-                if (score>300&&PlayerPrefs.GetInt("Achievement1")==0)
-                {
-                   
-                    toastContent.GetComponent<Toast>().CreateToast("达成成就：【初级入门】", 4f);
-                    PlayerPrefs.SetInt("Achievement1",1);
-                    PlayerPrefs.SetInt("AchieveNumber",PlayerPrefs.GetInt("AchieveNumber")+1);
-                }
 
-                if (score>1000&&PlayerPrefs.GetInt("Achievement5")==0)
-                {
-                    toastContent.GetComponent<Toast>().CreateToast("达成成就：【进阶高手】", 4f);
-                    PlayerPrefs.SetInt("Achievement5",1);
-                    PlayerPrefs.SetInt("AchieveNumber",PlayerPrefs.GetInt("AchieveNumber")+1);
-                }
-                
-                if (score>3000&&PlayerPrefs.GetInt("Achievement9")==0)
-                {
-                    toastContent.GetComponent<Toast>().CreateToast("达成成就：【得分大师】", 4f);
-                    PlayerPrefs.SetInt("Achievement9",1);
-                    PlayerPrefs.SetInt("AchieveNumber",PlayerPrefs.GetInt("AchieveNumber")+1);
-                }
                 RefreshScore();
 
 
@@ -299,6 +276,28 @@ public class GameController : MonoBehaviour
                     PlayerPrefs.SetInt("BestScore",bestScore);
                 }
                 RefreshScore();
+            }
+
+            if (score>300&&PlayerPrefs.GetInt("Achievement1")==0)
+            {
+               
+                toastContent.GetComponent<Toast>().CreateToast("达成成就：【初级入门】", 4f);
+                PlayerPrefs.SetInt("Achievement1",1);
+                PlayerPrefs.SetInt("AchieveNumber",PlayerPrefs.GetInt("AchieveNumber")+1);
+            }
+
+            if (score>1000&&PlayerPrefs.GetInt("Achievement5")==0)
+            {
+                toastContent.GetComponent<Toast>().CreateToast("达成成就：【进阶高手】", 4f);
+                PlayerPrefs.SetInt("Achievement5",1);
+                PlayerPrefs.SetInt("AchieveNumber",PlayerPrefs.GetInt("AchieveNumber")+1);
+            }
+            
+            if (score>3000&&PlayerPrefs.GetInt("Achievement9")==0)
+            {
+                toastContent.GetComponent<Toast>().CreateToast("达成成就：【得分大师】", 4f);
+                PlayerPrefs.SetInt("Achievement9",1);
+                PlayerPrefs.SetInt("AchieveNumber",PlayerPrefs.GetInt("AchieveNumber")+1);
             }
         }
         
