@@ -185,7 +185,8 @@ public class Player
         }
         screen.AppendLine("sounds: " + string.Join(' ', sounds));
         screen.Append("buttons: " + string.Join(' ', Scenes.buttons.Where(b => Visible(b.Value.gameObject)
-                                                          && !(b.Value.cover != null && b.Value.cover.activeSelf)).Select(b => b.Key)));
+                                                          && !(b.Value.cover != null && b.Value.cover.activeSelf))
+                                                          .Select(b => b.Key + (b.Value.gameObject.transform.localScale.x == 1 ? "" : " (x" + b.Value.gameObject.transform.localScale.x + ")"))));
         return screen.ToString();
     }
 
