@@ -42,10 +42,10 @@ public class JobTests : PlayerTest
         foreach (string[] panel in new[] { new[] { "Shop", "EnterShop", "ExitShop" }, new[] { "Skins", "EnterSkin", "ExitSkin" }, new[] { "Achievements", "EnterAchievement", "ExitAchievement" } })
         {
             Run("click " + panel[1]);
-            Assert.Contains("panels: " + panel[0] + "\n", screen.Replace("\r", ""));
+            Assert.Contains("panels: " + panel[0] + "\n", screen);
             Assert.Contains("sounds: ClickVoice", screen);
             Run("click " + panel[2]);
-            Assert.Contains("panels: \n", screen.Replace("\r", ""));
+            Assert.Contains("panels: \n", screen);
             Assert.Contains("sounds: ClickVoice", screen);
         }
     }
@@ -96,7 +96,7 @@ public class JobTests : PlayerTest
         Run("click Skin5");
         Assert.Equal(5, PlayerPrefs.GetInt("Skin"));
         Assert.StartsWith("[Menu] background bg_5, BGM bgm_5 volume 1", screen);
-        Assert.Contains("panels: \n", screen.Replace("\r", ""));
+        Assert.Contains("panels: \n", screen);
         Run("click EnterSkin");
         Assert.Contains("marks: Invalid3 Selected5", screen);
     }
@@ -122,7 +122,7 @@ public class JobTests : PlayerTest
         Assert.StartsWith("[Game] background bg_2, BGM bgm_2 volume 1", screen);
         Assert.Contains("panels: Introduction", screen);
         Assert.Contains("BestScore: 42", screen);
-        Assert.Contains("board:\n" + string.Concat(System.Linq.Enumerable.Repeat("  .    .    .    .\n", 4)) + "piece:", screen.Replace("\r", ""));
+        Assert.Contains(EmptyBoard, screen);
         foreach (Transform cell in Piece().transform.children)
         {
             BlockScript block = cell.GetComponent<BlockScript>();
@@ -131,7 +131,7 @@ public class JobTests : PlayerTest
         Run("click EnterExit");
         Run("click BackToMenu");
         Run("click StartGame");
-        Assert.Contains("panels: \n", screen.Replace("\r", ""));
+        Assert.Contains("panels: \n", screen);
     }
 
     [Fact]
@@ -195,7 +195,7 @@ public class JobTests : PlayerTest
             Assert.Contains("ScoreSign: +3", screen);
             Assert.Contains("sounds: ClearVoice", screen);
             Run("wait 1");
-            Assert.Contains("board:\n  .    .    .    .\n", screen.Replace("\r", ""));
+            Assert.Contains("board:\n  .    .    .    .\n", screen);
             Assert.Contains("Score: 3", screen);
             Assert.Equal(3, PlayerPrefs.GetInt("BestScore"));
             Assert.Equal(1f, icon.GetComponent<Image>().color.a);
@@ -230,11 +230,7 @@ public class JobTests : PlayerTest
     public void GameOver_NoFitOpensPanelAndPaysScore()
     {
         PlayerPrefs.SetInt("Money", 5);
-        StartGame();
-        Game.score = 20;
-        SetBoard(0, "abcd", "efgh", "ijkl", "mnop");
-        Spawn(Area.blocks1Prefab);
-        Run("wait 1");
+        EndGame(20);
         Assert.Contains("panels: GameOver", screen);
         Assert.Contains("sounds: GetGoldVoice", screen);
         Assert.Equal(25, PlayerPrefs.GetInt("Money"));
@@ -246,15 +242,11 @@ public class JobTests : PlayerTest
     [Fact]
     public void PlayAgain_ClearsBoardAndScore()
     {
-        StartGame();
-        Game.score = 20;
-        SetBoard(0, "abcd", "efgh", "ijkl", "mnop");
-        Spawn(Area.blocks1Prefab);
-        Run("wait 1");
+        EndGame(20);
         Run("click Reset");
-        Assert.Contains("panels: \n", screen.Replace("\r", ""));
+        Assert.Contains("panels: \n", screen);
         Assert.Contains("Score: 0", screen);
-        Assert.Contains("board:\n" + string.Concat(System.Linq.Enumerable.Repeat("  .    .    .    .\n", 4)) + "piece:", screen.Replace("\r", ""));
+        Assert.Contains(EmptyBoard, screen);
         Assert.True(Piece().GetComponent<CanvasGroup>().blocksRaycasts);
     }
 
@@ -265,7 +257,7 @@ public class JobTests : PlayerTest
         Run("click EnterExit");
         Assert.Contains("panels: Exit", screen);
         Run("click BackToGame");
-        Assert.Contains("panels: \n", screen.Replace("\r", ""));
+        Assert.Contains("panels: \n", screen);
         PlayerPrefs.SetInt("Money", 120);
         Run("click EnterExit");
         Run("click BackToMenu");
@@ -280,7 +272,7 @@ public class JobTests : PlayerTest
         Run("click EnterIntroduction");
         Assert.Contains("panels: Introduction", screen);
         Run("click ExitIntroduction");
-        Assert.Contains("panels: \n", screen.Replace("\r", ""));
+        Assert.Contains("panels: \n", screen);
     }
 
     [Fact]
@@ -294,7 +286,7 @@ public class JobTests : PlayerTest
         SetBoard(1004, "x...", "x...", "x...", "....");
         Run("key S");
         Run("wait 1");
-        Assert.Contains("board:\n  .    .    .    .\n", screen.Replace("\r", ""));
+        Assert.Contains("board:\n  .    .    .    .\n", screen);
         Assert.Contains("Score: 3", screen);
         Run("key Z");
         Assert.Equal(6, Area.transform.childCount);

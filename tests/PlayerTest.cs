@@ -9,6 +9,8 @@ using Xunit;
 /// </summary>
 public abstract class PlayerTest
 {
+    protected const string EmptyBoard = "board:\n  .    .    .    .\n  .    .    .    .\n  .    .    .    .\n  .    .    .    .\npiece:";
+    protected static readonly string[] Full = { "abcd", "efgh", "ijkl", "mnop" };
     protected readonly Player player = new Player();
     protected string screen;
 
@@ -34,6 +36,18 @@ public abstract class PlayerTest
     {
         PlayerPrefs.SetInt("Introduce", 1);
         Run("click StartGame");
+    }
+
+    /// <summary>
+    /// A game with this score on a full board, waited past the game-over check of a new piece.
+    /// </summary>
+    protected void EndGame(int score)
+    {
+        StartGame();
+        Game.score = score;
+        SetBoard(0, Full);
+        Spawn(Area.blocks1Prefab);
+        Run("wait 1");
     }
 
     protected static GameController Game

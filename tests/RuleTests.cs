@@ -104,7 +104,7 @@ public class RuleTests : PlayerTest
             Assert.Equal(1, PlayerPrefs.GetInt("AchieveNumber"));
         }
         Game.score = 10;
-        SetBoard(0, "abcd", "efgh", "ijkl", "mnop");
+        SetBoard(0, Full);
         Game.GameOver();
         Game.GameOver();
         Assert.Equal(2010, PlayerPrefs.GetInt("Money"));
