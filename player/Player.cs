@@ -56,7 +56,7 @@ public class Player
         {
             case "click":
                 Scenes.Button button = Find(words);
-                if (button == null || !Visible(button.gameObject) || button.cover != null && button.cover.activeSelf)
+                if (!Clickable(button))
                 {
                     return "refused: no button " + string.Join(' ', words.Skip(1)) + " to click";
                 }
@@ -152,6 +152,14 @@ public class Player
         return gameObject.activeInHierarchy;
     }
 
+    /// <summary>
+    /// Visible and not covered, as an unowned skin is by its invalid mark.
+    /// </summary>
+    static bool Clickable(Scenes.Button button)
+    {
+        return button != null && Visible(button.gameObject) && !(button.cover != null && button.cover.activeSelf);
+    }
+
     public string Screen()
     {
         StringBuilder screen = new StringBuilder();
@@ -184,9 +192,7 @@ public class Player
             }
         }
         screen.AppendLine("sounds: " + string.Join(' ', sounds));
-        screen.Append("buttons: " + string.Join(' ', Scenes.buttons.Where(b => Visible(b.Value.gameObject)
-                                                          && !(b.Value.cover != null && b.Value.cover.activeSelf))
-                                                          .Select(b => b.Key + (b.Value.gameObject.transform.localScale.x == 1 ? "" : " (x" + b.Value.gameObject.transform.localScale.x + ")"))));
+        screen.Append("buttons: " + string.Join(' ', Scenes.buttons.Where(b => Clickable(b.Value)).Select(b => b.Key + (b.Value.gameObject.transform.localScale.x == 1 ? "" : " (x" + b.Value.gameObject.transform.localScale.x + ")"))));
         return screen.ToString();
     }
 
