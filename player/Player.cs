@@ -33,7 +33,6 @@ public class Player
     {
         Scenes.Register();
         SceneManager.LoadScene("Menu");
-        Engine.Frame();
         Wait(secondsAfterCommand);
         return Screen();
     }
@@ -82,7 +81,7 @@ public class Player
             case "drag":
                 return Drag(words);
             case "wait":
-                if (words.Length < 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
+                if (words.Length < 2 || !Number(words[1], out float seconds))
                 {
                     return "refused: wait SECONDS";
                 }
@@ -98,11 +97,15 @@ public class Player
         return words.Length > 1 && Scenes.buttons.TryGetValue(words[1], out Scenes.Button button) ? button : null;
     }
 
+    static bool Number(string word, out float value)
+    {
+        return float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+    }
+
     string Drag(string[] words)
     {
         GameObject area = GameObject.FindWithTag("BlockArea");
-        if (words.Length < 3 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
-            || !float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
+        if (words.Length < 3 || !Number(words[1], out float x) || !Number(words[2], out float y))
         {
             return "refused: drag X Y";
         }

@@ -205,7 +205,7 @@ namespace UnityEngine
 
         public Rect rect
         {
-            get { return new Rect(0, 0, sizeDelta.x, sizeDelta.y); }
+            get { return new Rect { width = sizeDelta.x, height = sizeDelta.y }; }
         }
     }
 
