@@ -98,10 +98,8 @@ public class GameController : MonoBehaviour
         slots = new GameObject[row,column];
         for (int i = 0; i < Content.transform.childCount; i++)
         {
-            // Fills the grid row-major from Content's children, but the index uses row for both
-            // the divisor and the modulus, so it only lands every child when the grid is square
-            // (row == column); with 16 children and row 4, child 5 goes to slots[1,1].
-            slots[i / row, i % row] = Content.transform.GetChild(i).gameObject;
+            // Fills the grid row-major from Content's children: with 4 columns, child 5 goes to slots[1,1].
+            slots[i / column, i % column] = Content.transform.GetChild(i).gameObject;
         }
 
         //扫描16格子子物体（slos）获取它们position赋给数组，用于判定 生成block 随机位置（用到切块区域生成方法）
@@ -355,7 +353,7 @@ public class GameController : MonoBehaviour
         
         //左上-右下对角相同搜索
         //上界
-       int ub = this.row - 1-Math.Max(row, column);
+       int ub = Math.Min(this.row - 1-row, this.column - 1-column);
         //下界
         int lb = 0-Math.Min(row, column);
         
