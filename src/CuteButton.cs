@@ -9,6 +9,7 @@ public class CuteButton : MonoBehaviour,IPointerEnterHandler,IPointerExitHandler
 {
     IPointerEnterHandler _pointerEnterHandlerImplementation;
     IPointerExitHandler _pointerExitHandlerImplementation;
+    Vector3 normalScale;
 
     // Start is called before the first frame update
     void Start()
@@ -24,12 +25,12 @@ public class CuteButton : MonoBehaviour,IPointerEnterHandler,IPointerExitHandler
 
     public void OnPointerEnter(PointerEventData eventData)
     {
-        // Sets the scale directly, so any scale set elsewhere is lost on exit.
-        transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
+        normalScale = transform.localScale;
+        transform.localScale = normalScale * 1.2f;
     }
 
     public void OnPointerExit(PointerEventData eventData)
     {
-        transform.localScale = Vector3.one;
+        transform.localScale = normalScale;
     }
 }
