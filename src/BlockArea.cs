@@ -126,7 +126,7 @@ public class BlockArea : MonoBehaviour
       
     }
 
-    public void DestroyAllChlidren()
+    public void DestroyAllChildren()
     {
         int count=transform.childCount;
         for(int i = 0; i < count; i++)

@@ -112,9 +112,9 @@ public class Blocks : MonoBehaviour,IPointerDownHandler,IPointerUpHandler
         GameObject fakeBlocks=GameObject.FindWithTag("BlockArea").transform.GetChild(1).gameObject;
         if(CanPlace())
         {
-            Vector3 offcet=PlaceOffcet();
+            Vector3 offset=PlaceOffset();
             fakeBlocks.GetComponent<CanvasGroup>().alpha=0.2f;
-            fakeBlocks.transform.position=transform.position-offcet;
+            fakeBlocks.transform.position=transform.position-offset;
         }
         else
         {
@@ -148,7 +148,7 @@ public class Blocks : MonoBehaviour,IPointerDownHandler,IPointerUpHandler
             }
             // Order matters: the old shapes are cleared before the controller refreshes and
             // removes rows and the next shape is spawned.
-            blockArea.DestroyAllChlidren();
+            blockArea.DestroyAllChildren();
             gameController.RefreshAllSlots();
             gameController.Remove();
             blockArea.CreateBlocks();
@@ -202,7 +202,7 @@ public class Blocks : MonoBehaviour,IPointerDownHandler,IPointerUpHandler
     /// Distance from the first icon cell to the slot under it, used to snap the preview onto the
     /// grid.
     /// </summary>
-    private Vector3 PlaceOffcet()
+    private Vector3 PlaceOffset()
     {
         Vector3 result=new Vector3();
          for(int i = 0;i<row;i++)

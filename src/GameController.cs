@@ -488,7 +488,7 @@ public class GameController : MonoBehaviour
         score = 0;
         multiple = 0;
         RefreshScore();
-        blockArea.GetComponent<BlockArea>().DestroyAllChlidren();
+        blockArea.GetComponent<BlockArea>().DestroyAllChildren();
         blockArea.GetComponent<BlockArea>().CreateBlocks();
         // Hides the game-over panel, which GameOver scales up.
         gameOver.transform.DOScale( Vector3.zero, 0.5f);

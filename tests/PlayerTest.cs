@@ -102,7 +102,7 @@ public abstract class PlayerTest
     protected int Spawn(GameObject prefab)
     {
         Area.blockPrefabs = new[] { prefab };
-        Area.DestroyAllChlidren();
+        Area.DestroyAllChildren();
         Area.CreateBlocks();
         player.Wait(0.6f);
         foreach (Transform cell in Piece().transform.children)
