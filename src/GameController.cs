@@ -683,9 +683,9 @@ public class GameController : MonoBehaviour
                     // answer is given after that one trial.
                     if (component.blocks[j, k].GetComponent<BlockScript>().hasIcon)
                     {
-                        Vector3 work = component.blocks[j, k].transform.position -
+                        Vector3 cellOffset = component.blocks[j, k].transform.position -
                                        component.gameObject.transform.position;
-                        component.gameObject.transform.position = slotPosition - work;
+                        component.gameObject.transform.position = slotPosition - cellOffset;
         
                         //当前块一次摆放
                         if (component.CanPlace())

@@ -56,12 +56,12 @@ public class SlotScript : MonoBehaviour
     {
         // Bounds assume the pivot is centred and that world position and rect size share units, as
         // in an unscaled overlay canvas.
-        float width = transform.position.x - GetComponent<RectTransform>().rect.width / 2;
-        float width1 = transform.position.x + GetComponent<RectTransform>().rect.width / 2;
-        float height = transform.position.y - GetComponent<RectTransform>().rect.height / 2;
-        float height1 = transform.position.y + GetComponent<RectTransform>().rect.height / 2;
+        float left = transform.position.x - GetComponent<RectTransform>().rect.width / 2;
+        float right = transform.position.x + GetComponent<RectTransform>().rect.width / 2;
+        float bottom = transform.position.y - GetComponent<RectTransform>().rect.height / 2;
+        float top = transform.position.y + GetComponent<RectTransform>().rect.height / 2;
         // Comparisons are strict, so a point exactly on an edge counts as outside.
-        if (position.x > width && position.x < width1 && position.y > height && position.y < height1)
+        if (position.x > left && position.x < right && position.y > bottom && position.y < top)
         {
             return true;
         }
