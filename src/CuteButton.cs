@@ -7,8 +7,6 @@ using UnityEngine.EventSystems;
 /// </summary>
 public class CuteButton : MonoBehaviour,IPointerEnterHandler,IPointerExitHandler
 {
-    IPointerEnterHandler _pointerEnterHandlerImplementation;
-    IPointerExitHandler _pointerExitHandlerImplementation;
     Vector3 normalScale;
 
     // Start is called before the first frame update
