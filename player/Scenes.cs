@@ -84,7 +84,7 @@ public static class Scenes
         AchievementView view = menu.achievement.AddComponent<AchievementView>();
         view.AchievementNumberShow = Label("Achieved", menu.achievement.transform);
         view.AchievementContent = Make("AchievementContent", menu.achievement.transform);
-        for (int i = 0; i < 12; i++)
+        for (int i = 0; i < achievementNames.Length; i++)
         {
             Achievement row = Make("Achievement" + (i + 1), view.AchievementContent.transform).AddComponent<Achievement>();
             row.id = i + 1;
@@ -142,9 +142,9 @@ public static class Scenes
 
         game.row = game.column = 4;
         game.Content = Make("Content", t);
-        for (int i = 0; i < 16; i++)
+        for (int i = 0; i < game.row * game.column; i++)
         {
-            GameObject slot = Make("Slot" + i, game.Content.transform, 150 + 100 * (i % 4), 650 - 100 * (i / 4));
+            GameObject slot = Make("Slot" + i, game.Content.transform, 150 + 100 * (i % game.column), 650 - 100 * (i / game.column));
             slot.AddComponent<Image>();
             GameObject icon = Make("Icon", slot.transform);
             icon.AddComponent<Image>();
