@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test a job of jobs.md, through the player's scenes and commands.
+/// One test for each thing the game does for its user, through the player's scenes and commands.
 /// </summary>
 public class JobTests : PlayerTest
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules that the jobs rest on, related cases grouped.
+/// The rules that the game's features rest on, related cases grouped.
 /// </summary>
 public class RuleTests : PlayerTest
 {
